@@ -18,7 +18,7 @@ public class StartTests : Game
         Run("wait 1.5");
         Assert.False(Shown("LoadingScreen"));
         Run("wait 1");
-        Assert.True(Shown("LoadingScreen"));
+        Assert.Equal(1, PlayerLoop.scene);
     }
 
     [Fact]
@@ -33,7 +33,9 @@ public class StartTests : Game
         Assert.Equal("33%", TextOf("LoadingText"));
         Assert.Equal(1 / 3f, Find("LoadingSlider").GetComponent<UnityEngine.UI.Slider>().value, 3);
         loader.LoadLevel(0);
-        Run("wait 0.1");
+        Run("wait 0.04");
         Assert.Equal("100%", TextOf("LoadingText"));
+        Run("wait 0.02");
+        Assert.Equal(1, PlayerLoop.scene);
     }
 }
