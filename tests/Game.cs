@@ -32,14 +32,14 @@ public abstract class Game
     }
 
     // What the run printed, for the warnings and the engine's reports.
-    protected static string Printed(params string[] commands)
+    protected static string Printed(Action act)
     {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
         try
         {
-            Run(commands);
+            act();
         }
         finally
         {

@@ -33,7 +33,7 @@ public class MenuTests : Game
         Claim("Robot", 2);
         Assert.True(Shown("MiniScreen"));
         Run("click Puzzle");
-        string printed = Printed("click StartGame", "wait 1.2");
+        string printed = Printed(() => Run("click StartGame", "wait 1.2"));
         Assert.Contains("Scene 3 asked for", printed);
         Assert.Equal("Free For All", PlayerPrefs.GetString("Game Mode"));
         Assert.Equal("Caballero", PlayerPrefs.GetString("Character P1"));
@@ -163,7 +163,7 @@ public class MenuTests : Game
                 Run("click " + mini);
                 Assert.Equal(mini + "Preview", Find("MiniPreview").GetComponent<Image>().sprite.name);
                 int scene = (mini == "Puzzle" ? 1 : 6) + players;
-                Assert.Contains($"Scene {scene} asked for", Printed("click StartGame", "wait 1.2"));
+                Assert.Contains($"Scene {scene} asked for", Printed(() => Run("click StartGame", "wait 1.2")));
             }
     }
 
