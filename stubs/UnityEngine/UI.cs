@@ -112,6 +112,7 @@ namespace UnityEngine.UI
             {
                 if (current == value) return;
                 current = value;
+                RefreshShownValue();
                 onValueChanged.Invoke(value);
             }
         }
