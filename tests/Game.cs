@@ -26,6 +26,19 @@ public abstract class Game
         PlayerLoop.Load(scene);
     }
 
+    // Loads a round and waits out its thirteen-second intro.
+    protected static void Begin(int scene, params string[] prefs)
+    {
+        Load(scene, prefs);
+        Run("wait 13.1");
+    }
+
+    // Runs the round clock out with Space held, then waits for the winner shot.
+    protected static void EndClock()
+    {
+        Run("hold Space", "wait 10.5", "release Space", "wait 3.2");
+    }
+
     protected static void Run(params string[] commands)
     {
         foreach (string command in commands) Host.Run(command);
