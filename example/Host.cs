@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.UI;
 
 /// <summary>
@@ -100,6 +101,8 @@ public static class Host
             Console.WriteLine($"  {text.gameObject.name}: {text.text.Replace("\n", "\\n")}");
         foreach (Sound sound in UnityEngine.Object.FindObjectsOfType<AudioManager>().SelectMany(m => m.sounds).Where(s => s.source.isPlaying))
             Console.WriteLine($"  playing {sound.name}, volume {sound.source.volume:0.00}, pan {sound.source.panStereo:0.00}");
+        foreach (Component mover in UnityEngine.Object.FindObjectsOfType<CharacterMovement>().Concat<Component>(UnityEngine.Object.FindObjectsOfType<NavMeshAgent>()))
+            Console.WriteLine($"  {mover.gameObject.name} at {mover.transform.position}");
     }
 
     static GameObject Find(string name) => PlayerLoop.Find(name) ?? throw new ArgumentException("No object named " + name);

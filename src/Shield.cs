@@ -194,9 +194,9 @@ public class Shield : MonoBehaviour
 
             if (playerToForce != null)
             {
-                // The force comes from whichever ShowdownController the lookup returns, not
-                // necessarily this shield's owner.
-                FindObjectOfType<ShowdownController>().HitCollision(playerToForce.GetComponent<Rigidbody>());
+                // The force comes from this shield's owner; an AI shield has none and takes
+                // whichever ShowdownController the lookup returns.
+                (parentPlayer != null ? parentPlayer : FindObjectOfType<ShowdownController>()).HitCollision(playerToForce.GetComponent<Rigidbody>());
             }
 
         }
