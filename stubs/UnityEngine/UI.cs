@@ -56,46 +56,48 @@ namespace UnityEngine.UI
         public Image image => GetComponent<Image>();
     }
 
-    public class Slider : Behaviour
+    // What a slider, toggle and dropdown share: a value whose change calls the listeners.
+    public class ValueSelectable<T> : Behaviour
     {
-        float current;
+        T current;
 
-        public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
+        public UnityEvent<T> onValueChanged { get; } = new UnityEvent<T>();
 
+        protected T Value => current;
+
+        protected void Change(T value)
+        {
+            if (EqualityComparer<T>.Default.Equals(current, value)) return;
+            current = value;
+            Changed();
+            onValueChanged.Invoke(value);
+        }
+
+        protected virtual void Changed()
+        {
+        }
+    }
+
+    public class Slider : ValueSelectable<float>
+    {
         public float value
         {
-            get => current;
-            set
-            {
-                if (current == value) return;
-                current = value;
-                onValueChanged.Invoke(value);
-            }
+            get => Value;
+            set => Change(value);
         }
     }
 
-    public class Toggle : Behaviour
+    public class Toggle : ValueSelectable<bool>
     {
-        bool on;
-
-        public UnityEvent<bool> onValueChanged { get; } = new UnityEvent<bool>();
-
         public bool isOn
         {
-            get => on;
-            set
-            {
-                if (on == value) return;
-                on = value;
-                onValueChanged.Invoke(value);
-            }
+            get => Value;
+            set => Change(value);
         }
     }
 
-    public class Dropdown : Behaviour
+    public class Dropdown : ValueSelectable<int>
     {
-        int current;
-
         public class OptionData
         {
             public string text;
@@ -103,19 +105,14 @@ namespace UnityEngine.UI
 
         public List<OptionData> options { get; } = new List<OptionData>();
         public Text captionText { get; set; }
-        public UnityEvent<int> onValueChanged { get; } = new UnityEvent<int>();
 
         public int value
         {
-            get => current;
-            set
-            {
-                if (current == value) return;
-                current = value;
-                RefreshShownValue();
-                onValueChanged.Invoke(value);
-            }
+            get => Value;
+            set => Change(value);
         }
+
+        protected override void Changed() => RefreshShownValue();
 
         public void ClearOptions() => options.Clear();
         public void AddOptions(List<string> texts) => options.AddRange(texts.Select(t => new OptionData { text = t }));
