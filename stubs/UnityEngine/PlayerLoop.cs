@@ -68,7 +68,6 @@ namespace UnityEngine
         static void Unload()
         {
             foreach (GameObject o in objects.ToList()) Kill(o);
-            objects.Clear();
             routines.Clear();
             doomed.Clear();
             loading = null;
@@ -191,6 +190,7 @@ namespace UnityEngine
                 foreach (Transform child in go.transform.children.ToList()) Kill(child.gameObject);
                 go.components.ForEach(c => c.destroyed = true);
                 go.transform.parent?.children.Remove(go.transform);
+                objects.Remove(go);
             }
             else if (target is Component c) c.gameObject.components.Remove(c);
             target.destroyed = true;
