@@ -15,7 +15,7 @@ public class ShowdownTests : Game
         Assert.Equal("Vidas: 5", TextOf("P2Lives"));
         Run("wait 13.1");
         Assert.Equal("06:00", TextOf("P1Clock"));
-        for (int i = 0; i < 5; i++) Run($"touch P1Shield P2Weak", "wait 3.1");
+        for (int i = 0; i < 5; i++) Run("touch P1Shield P2Weak", "wait 3.1");
         Assert.Equal("Vidas: 0", TextOf("P2Lives"));
         Assert.Equal(("Posición: 1", "Posición: 2"), (TextOf("P1Position"), TextOf("P2Position")));
         Run("wait 3");
