@@ -98,14 +98,29 @@ public static class Host
     {
         Console.WriteLine($"Scene {PlayerLoop.scene}, display {Screen.width} x {Screen.height} {(Screen.fullScreen ? "fullscreen" : "windowed")}");
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
-            Console.WriteLine($"  {text.gameObject.name}: {text.text.Replace("\n", "\\n")}");
+            Console.WriteLine($"  {text.gameObject.name}: {text.text.Replace("\n", "\\n")}{Tint(text.color)}");
+        foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>())
+            Console.WriteLine($"  image {image.gameObject.name}{Tint(image.color)}{(image.sprite != null ? ", sprite " + image.sprite.name : "")}");
+        foreach (MeshRenderer mesh in UnityEngine.Object.FindObjectsOfType<MeshRenderer>())
+            Console.WriteLine($"  mesh {mesh.gameObject.name} {mesh.material.color}");
+        foreach (Camera camera in UnityEngine.Object.FindObjectsOfType<Camera>().Where(c => c.enabled))
+            Console.WriteLine($"  camera {camera.gameObject.name}, field of view {camera.fieldOfView:0.0}");
         foreach (Sound sound in UnityEngine.Object.FindObjectsOfType<AudioManager>().SelectMany(m => m.sounds).Where(s => s.source.isPlaying))
             Console.WriteLine($"  playing {sound.name}, volume {sound.source.volume:0.00}, pan {sound.source.panStereo:0.00}");
         foreach (Component mover in UnityEngine.Object.FindObjectsOfType<CharacterMovement>().Concat<Component>(UnityEngine.Object.FindObjectsOfType<NavMeshAgent>()))
             Console.WriteLine($"  {mover.gameObject.name} at {mover.transform.position}");
     }
 
-    static GameObject Find(string name) => PlayerLoop.Find(name) ?? throw new ArgumentException("No object named " + name);
+    // A colour other than opaque white, as show prints it after a name.
+    static string Tint(Color color) => color == Color.white ? "" : " " + color;
+
+    // NAME#N is the N-th object of that name, in the order in which show lists them.
+    static GameObject Find(string name)
+    {
+        string[] parts = name.Split('#');
+        return PlayerLoop.Find(parts[0], parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0) ?? throw new ArgumentException("No object named " + name);
+    }
+
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
     static KeyCode Key(string name) => Enum.Parse<KeyCode>(name);
 }

@@ -44,7 +44,7 @@ public static partial class Scenes
                 piece.AddComponent<BoxCollider>();
                 Add<Puzzle>(piece, "player", player);
             }
-            PuzzleController controller = Add<PuzzleController>(player, "solveIt", Make($"P{p}Solve", player, false), "allPuzzles", pieces,
+            PuzzleController controller = Add<PuzzleController>(player, "solveIt", Picture($"P{p}Solve", player, false).gameObject, "allPuzzles", pieces,
                 "actualCount", Label($"P{p}Count", player), "AxisHorizontal", "HorizontalP" + p, "AxisVertical", "VerticalP" + p, "playerName", "P" + p);
             Vector3[] slots = { new Vector3(0, 1, 0), new Vector3(-1, 0, 0), new Vector3(0, -1, 0), new Vector3(1, 0, 0) };
             for (int i = 1; i <= 4; i++)
@@ -73,7 +73,7 @@ public static partial class Scenes
         for (int p = 1; p <= players; p++)
         {
             GameObject player = all[p - 1] = Player(p, null, characters);
-            Add<ShowdownController>(player, "hitWarning", Make($"P{p}Hit", player, false), "actualCount", Label($"P{p}Lives", player), "playerName", "P" + p);
+            Add<ShowdownController>(player, "hitWarning", Picture($"P{p}Hit", player, false).gameObject, "actualCount", Label($"P{p}Lives", player), "playerName", "P" + p);
             Add<CharacterMovement>(player, "AxisHorizontal", "HorizontalP" + p, "AxisVertical", "VerticalP" + p, "showdown", true);
             Guard($"P{p}Shield", player, "Untagged", false);
             Guard($"P{p}Weak", player, "Weak Point P" + p, false).AddComponent<WeakSpot>();

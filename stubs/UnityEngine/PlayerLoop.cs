@@ -47,8 +47,9 @@ namespace UnityEngine
             return go;
         }
 
-        public static GameObject Find(string name) =>
-            objects.Where(o => o.InScene && o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        // The index-th object of that name in the scene, counted from 0, shown ones first.
+        public static GameObject Find(string name, int index = 0) =>
+            objects.Where(o => o.InScene && o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).ElementAtOrDefault(index);
 
         public static void Reset()
         {

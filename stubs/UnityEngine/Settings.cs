@@ -59,7 +59,7 @@ namespace UnityEngine
 
     public enum CursorLockMode
     {
-        None, Locked, Confined
+        None, Locked
     }
 
     public static class Cursor
