@@ -167,10 +167,9 @@ public class MenuManager : MonoBehaviour
         }
         else
         {
-            transitionPanel.gameObject.SetActive(true);
-
             if (temp.a < 1)
             {
+                transitionPanel.gameObject.SetActive(true);
                 temp.a += Time.deltaTime;
                 transitionPanel.color = temp;
             }
@@ -184,7 +183,7 @@ public class MenuManager : MonoBehaviour
 
                     FindObjectOfType<LevelLoader>().LoadLevel(0);
                 }
-                else if (startGame)
+                else if (transitionPanel.gameObject.activeSelf && startGame)
                 {
                     transitionPanel.gameObject.SetActive(false);
                     CheckPlayers(miniChoose);

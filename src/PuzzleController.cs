@@ -258,9 +258,8 @@ public class PuzzleController : MonoBehaviour
     }
     private void OnCollisionEnter(Collision collision) {
         if(collision.gameObject.CompareTag("Puzzle")) { //cause when you bump something it may push it         
-            // Pushes the piece with the player's velocity, applied in the piece's local space, so
-            // bumping a piece moves it.
-            collision.rigidbody.AddRelativeForce(GetComponent<Rigidbody>().velocity); //it pushes the piece in the same Player velocity
+            // Pushes the piece with the player's velocity, so bumping a piece moves it.
+            collision.rigidbody.AddForce(GetComponent<Rigidbody>().velocity); //it pushes the piece in the same Player velocity
         }
     }
 }

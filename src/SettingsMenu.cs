@@ -22,8 +22,8 @@ public class SettingsMenu : MonoBehaviour
         for (int i = 0; i < resolutions.Length; i++)
         {
             string option = $"{resolutions[i].width} x {resolutions[i].height}";
-            // Only these five sizes are listed, so a dropdown index matches a case in
-            // SetResolution only if all five are present in Screen.resolutions, in this order.
+            // Only these five sizes are listed; SetResolution applies the size listed at the
+            // chosen index.
             if (option == "1176 x 664" || option == "1280 x 720" || option == "1366 x 768" || option == "1600 x 900" || option == "1920 x 1080")
             {
                 options.Add(option);
@@ -86,24 +86,24 @@ public class SettingsMenu : MonoBehaviour
     public void SetResolution(int resolutionIndex)
     {
         PlayerPrefs.SetInt("Resolution Index", resolutionIndex);
-        // Indexes outside 0 to 4 are saved but leave the resolution unchanged.
-        switch (resolutionIndex)
+        // An index with no listed size is saved but leaves the resolution unchanged.
+        switch (resolutionDropdown.options.ElementAtOrDefault(resolutionIndex)?.text)
         {
-            case 0:
+            case "1176 x 664":
                 // Passing Screen.fullScreen keeps the current mode; changing resolution never
                 // toggles fullscreen.
                 Screen.SetResolution(1176, 664, Screen.fullScreen);
                 break;
-            case 1:
+            case "1280 x 720":
                 Screen.SetResolution(1280, 720, Screen.fullScreen);
                 break;
-            case 2:
+            case "1366 x 768":
                 Screen.SetResolution(1366, 768, Screen.fullScreen);
                 break;
-            case 3:
+            case "1600 x 900":
                 Screen.SetResolution(1600, 900, Screen.fullScreen);
                 break;
-            case 4:
+            case "1920 x 1080":
                 Screen.SetResolution(1920, 1080, Screen.fullScreen);
                 break;
         }        

@@ -69,9 +69,7 @@ public class Shield : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // AI shields never run this block, so once an AI shield starts regenerating it stays in
-        // that state.
-        if (!isAI && regeneration && !manager.done && !manager.paused && manager.start)
+        if (regeneration && !manager.done && !manager.paused && manager.start)
         {
             if (GetComponent<BoxCollider>().enabled)
             {
@@ -173,9 +171,9 @@ public class Shield : MonoBehaviour
                     break;
 
                 case "Weak Point AI":
-                    // Hitting an AI weak point destroys it and starts regeneration even when no
-                    // life is taken.
-                    if (parentPlayer != other.gameObject)
+                    // Hitting another body's AI weak point destroys it; regeneration starts even
+                    // when no life is taken.
+                    if (transform.parent != other.transform.parent)
                     {
                         Destroy(other.gameObject);
                     }

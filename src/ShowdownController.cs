@@ -90,8 +90,7 @@ public class ShowdownController : MonoBehaviour
 
     public void HitCollision(Rigidbody playerCollided)
     {
-        // The force is the caller's velocity times 100, e.g. velocity (2,0,0) gives (200,0,0) in
-        // the target's local space.
-        playerCollided.AddRelativeForce(GetComponent<Rigidbody>().velocity * 100);
+        // The force is the caller's velocity times 100, e.g. velocity (2,0,0) gives (200,0,0).
+        playerCollided.AddForce(GetComponent<Rigidbody>().velocity * 100);
     }
 }

@@ -19,11 +19,11 @@ public class SpawnerAIShowdown : MonoBehaviour
 
     private void Update()
     {
-        if (!manager.paused && manager.remain > 0 && !manager.done)
+        if (!manager.paused && manager.remain > 0 && !manager.done && manager.start)
         {
             timer += Time.deltaTime;
 
-            if (timer >= 5 && manager.start)
+            if (timer >= 5)
             {
                 timer *= 0;
                 Instantiate(enemyAI, transform);

@@ -37,6 +37,18 @@ public class SettingsTests : Game
         Run("set Resolution 7");
         Assert.Equal(7, PlayerPrefs.GetInt("Resolution Index"));
         Assert.Equal((1176, 664), (Screen.width, Screen.height));
+        Resolution[] all = Screen.resolutions;
+        try
+        {
+            Screen.resolutions = all.Where(r => r.width != 1176).ToArray();
+            Load(1);
+            Run("wait 0.02", "click Settings", "wait 0.02", "set Resolution 0");
+            Assert.Equal((1280, 720), (Screen.width, Screen.height));
+        }
+        finally
+        {
+            Screen.resolutions = all;
+        }
     }
 
     [Fact]

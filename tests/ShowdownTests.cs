@@ -53,7 +53,7 @@ public class ShowdownTests : Game
     public void ThePushComesFromTheHittingPlayer()
     {
         Begin(8, "Game Mode", "Free For All");
-        Run("axis VerticalP2 1", "wait 0.1");
+        Run("axis HorizontalP1 1", "wait 0.76", "axis HorizontalP1 0", "axis VerticalP2 1", "wait 0.1");
         Hit(2, 1);
         Assert.True(Find("P1").GetComponent<Rigidbody>().velocity.z > 10);
     }
@@ -168,7 +168,11 @@ public class ShowdownTests : Game
         Assert.False(Shown("Spawner3"));
         Run("touch EnemyShield P1Weak", "wait 0.02");
         Assert.Equal("Vidas: 4", TextOf("P1Lives"));
+        GameObject weak = Find("EnemyWeak");
+        Run("wait 3.1", "touch EnemyShield EnemyWeak", "wait 2.1", "touch EnemyShield P1Weak", "wait 0.02");
+        Assert.Equal("Vidas: 3", TextOf("P1Lives"));
+        Assert.True(weak != null);
         Run("touch P1Shield EnemyWeak", "wait 0.02");
-        Assert.Null(Find("EnemyWeak"));
+        Assert.True(weak == null);
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
 
         // Taken as a push on a body of unit mass over one frame.
-        public void AddRelativeForce(Vector3 force) => velocity += transform.TransformDirection(force) * Time.deltaTime;
+        public void AddForce(Vector3 force) => velocity += force * Time.deltaTime;
 
         void Update()
         {

@@ -85,10 +85,11 @@ namespace UnityEngine
         public int height;
     }
 
-    // A stand-in display: the sizes that SettingsMenu lists and one that it does not.
+    // A stand-in display: the sizes that SettingsMenu lists and one that it does not, unless a
+    // test reports others.
     public static class Screen
     {
-        public static Resolution[] resolutions => new[] { Size(800, 600), Size(1176, 664), Size(1280, 720), Size(1366, 768), Size(1600, 900), Size(1920, 1080) };
+        public static Resolution[] resolutions { get; set; } = { Size(800, 600), Size(1176, 664), Size(1280, 720), Size(1366, 768), Size(1600, 900), Size(1920, 1080) };
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; }
