@@ -44,7 +44,7 @@ public class EnemyAI : MonoBehaviour
             if (timer > 15)
             {
                 placement = RandomizePlayer();
-                timer *= 0;
+                timer = 0;
             }
 
             // The target is looked up by index in allPlayers, so each tag must match a slot that

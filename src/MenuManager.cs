@@ -283,13 +283,13 @@ public class MenuManager : MonoBehaviour
         if (pastGameMode)
         {
             #region Multiplayer
-            // Multiplying by zero resets the timers, so idle and kick timeouts never run outside
-            // the lobby.
-            timerP1 *= 0;
-            timerP2 *= 0;
-            timerP3 *= 0;
-            timerP4 *= 0;
-            timerStart *= 0;
+            // The timers are reset every frame, so idle and kick timeouts never run outside the
+            // lobby.
+            timerP1 = 0;
+            timerP2 = 0;
+            timerP3 = 0;
+            timerP4 = 0;
+            timerStart = 0;
 
             foreach (Image img in inputsArray)
             {
@@ -394,12 +394,12 @@ public class MenuManager : MonoBehaviour
             if (timerP1 >= 60 && !P1Activated())
             {
                 countPlayers--;
-                timerP1 *= 0;
+                timerP1 = 0;
                 
                 controls2.gameObject.SetActive(false);
 
                 p1.SetActive(false);
-                timerStart *= 0;
+                timerStart = 0;
             }
 
             //PLAYER1 - PLAYER1 - PLAYER1
@@ -412,7 +412,7 @@ public class MenuManager : MonoBehaviour
 
                 controls1.gameObject.SetActive(false);
                 p1.SetActive(true);
-                timerP1 *= 0;
+                timerP1 = 0;
 
                 // The cap keeps a held stick from counting the same player again on every frame.
                 // countPlayers can't go past this slot's position in the chain.
@@ -458,7 +458,7 @@ public class MenuManager : MonoBehaviour
             }
             else
             {
-                timerP1 *= 0;
+                timerP1 = 0;
             }
 
             //PLAYER2 - PLAYER2 - PLAYER2
@@ -467,11 +467,11 @@ public class MenuManager : MonoBehaviour
             if (timerP2 >= 60 && !P2Activated() && p2.activeSelf)
             {
                 countPlayers--;
-                timerP3 *= 0;
+                timerP3 = 0;
 
                 controls3.gameObject.SetActive(false);
                 p2.SetActive(false);
-                timerP2 *= 0;
+                timerP2 = 0;
             }
             else if (P2Activated() && p1.activeSelf)
             {
@@ -480,10 +480,10 @@ public class MenuManager : MonoBehaviour
 
                 controls2.gameObject.SetActive(false);
                 p2.SetActive(true);
-                timerP2 *= 0;
+                timerP2 = 0;
 
                 imgP1.color = Color.white;
-                timerP1 *= 0;
+                timerP1 = 0;
 
                 if (countPlayers < 2)
                 {
@@ -523,7 +523,7 @@ public class MenuManager : MonoBehaviour
             }
             else
             {
-                timerP2 *= 0;
+                timerP2 = 0;
             }
 
             //PLAYER3 - PLAYER3 - PLAYER3
@@ -532,11 +532,11 @@ public class MenuManager : MonoBehaviour
             if (timerP3 >= 60 && !P3Activated() && p3.activeSelf)
             {
                 countPlayers--;
-                timerP4 *= 0;
+                timerP4 = 0;
 
                 controls4.gameObject.SetActive(false);
                 p3.SetActive(false);
-                timerP3 *= 0;
+                timerP3 = 0;
             }
             else if (P3Activated() && p2.activeSelf)
             {
@@ -545,10 +545,10 @@ public class MenuManager : MonoBehaviour
 
                 controls3.gameObject.SetActive(false);
                 p3.SetActive(true);
-                timerP3 *= 0;
+                timerP3 = 0;
 
                 imgP2.color = Color.white;
-                timerP2 *= 0;
+                timerP2 = 0;
 
                 if (countPlayers < 3)
                 {
@@ -588,7 +588,7 @@ public class MenuManager : MonoBehaviour
             }
             else
             {
-                timerP3 *= 0;
+                timerP3 = 0;
             }
 
             //PLAYER4 - PLAYER4 - PLAYER4
@@ -599,7 +599,7 @@ public class MenuManager : MonoBehaviour
                 countPlayers--;
 
                 p4.SetActive(false);
-                timerP4 *= 0;
+                timerP4 = 0;
             }
             else if (P4Activated() && p3.activeSelf)
             {
@@ -608,10 +608,10 @@ public class MenuManager : MonoBehaviour
 
                 controls4.gameObject.SetActive(false);
                 p4.SetActive(true);
-                timerP4 *= 0;
+                timerP4 = 0;
 
                 imgP3.color = Color.white;
-                timerP3 *= 0;
+                timerP3 = 0;
 
                 if (countPlayers < 4)
                 {
@@ -665,10 +665,10 @@ public class MenuManager : MonoBehaviour
             //IF RANDOMIZER IS USED, TIMERS MUST RESET
             if(randomizer.activeSelf)
             {
-                timerP1 *= 0;
-                timerP2 *= 0;
-                timerP3 *= 0;
-                timerP4 *= 0;
+                timerP1 = 0;
+                timerP2 = 0;
+                timerP3 = 0;
+                timerP4 = 0;
             }
 
             //SOLITAIRE MODE PERMISSION  - ONE PLAYER WITHOUT ANY OTHER PLAYER

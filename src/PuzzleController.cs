@@ -176,7 +176,7 @@ public class PuzzleController : MonoBehaviour
                             solveStage = false;
                             count++;
                             // Resets the hold timer for the next tile.
-                            timer *= 0;
+                            timer = 0;
                             solveIt.SetActive(false);
                             // Re-ranks players after each placement.
                             manager.SortPlayers(); //to the progress leader
@@ -192,7 +192,7 @@ public class PuzzleController : MonoBehaviour
                             num2 = true;
                             solveStage = false;
                             count++;
-                            timer *= 0;
+                            timer = 0;
                             solveIt.SetActive(false);
                             manager.SortPlayers();
                         }
@@ -207,7 +207,7 @@ public class PuzzleController : MonoBehaviour
                             num3 = true;
                             solveStage = false;
                             count++;
-                            timer *= 0;
+                            timer = 0;
                             solveIt.SetActive(false);
                             manager.SortPlayers();
                         }
@@ -222,7 +222,7 @@ public class PuzzleController : MonoBehaviour
                             num4 = true;
                             solveStage = false;
                             count++;
-                            timer *= 0;
+                            timer = 0;
                             solveIt.SetActive(false);
                             manager.SortPlayers();
                         }
@@ -230,7 +230,7 @@ public class PuzzleController : MonoBehaviour
                     }else {
                         // Letting go or pointing the wrong way resets the whole hold, so a
                         // placement needs one unbroken second.
-                        timer *= 0;
+                        timer = 0;
                         aux.color = Color.black; //sets color to black and restart timer when starts to take out of position the number
                     }                   
                     // The label is refreshed only while solving; after the last tile the winner

@@ -83,7 +83,7 @@ public class Shield : MonoBehaviour
             // collider back.
             if (regenerateTime >= 2)
             {
-                regenerateTime *= 0;
+                regenerateTime = 0;
                 GetComponent<MeshRenderer>().material.color = actualColor;
 
                 if (!GetComponent<BoxCollider>().enabled)

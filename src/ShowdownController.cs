@@ -56,7 +56,7 @@ public class ShowdownController : MonoBehaviour
                 if (timer >= 3)
                 {
                     hitWarning.SetActive(false);
-                    timer *= 0;
+                    timer = 0;
                     inmune = false;
                 }
             }

@@ -25,7 +25,7 @@ public class SpawnerAIShowdown : MonoBehaviour
 
             if (timer >= 5)
             {
-                timer *= 0;
+                timer = 0;
                 Instantiate(enemyAI, transform);
             }
         }
