@@ -96,26 +96,26 @@ public class GameManagerPuzzle : MonoBehaviour
         {
             countdown = 61;
             // Split(null) splits on whitespace, so each tag in "P1 P3" gives one entry.
-            string[] reference = PlayerPrefs.GetString("Sudden Death").Split(null);
+            string[] tags = PlayerPrefs.GetString("Sudden Death").Split(null);
 
-            for (int i = 0; i < reference.Length; i++)
+            for (int i = 0; i < tags.Length; i++)
             {
-                if (reference[i] == "P1")
+                if (tags[i] == "P1")
                 {
                     countPlayers++;
                     one = true;
                 }
-                else if (reference[i] == "P2")
+                else if (tags[i] == "P2")
                 {
                     countPlayers++;
                     two = true;
                 }
-                else if (reference[i] == "P3")
+                else if (tags[i] == "P3")
                 {
                     countPlayers++;
                     three = true;
                 }
-                else if (reference[i] == "P4")
+                else if (tags[i] == "P4")
                 {
                     countPlayers++;
                     four = true;
@@ -271,7 +271,7 @@ public class GameManagerPuzzle : MonoBehaviour
                     // Counts the tied players named in the team text; both tied players found
                     // means they are teammates and share the win.
                     string[] winners = reference.Split(null);
-                    int k = 0;
+                    int match = 0;
 
                     for (int i = 0; i < winners.Length; i++)
                     {
@@ -279,13 +279,13 @@ public class GameManagerPuzzle : MonoBehaviour
                         {
                             if (winners[i] == stringScore.Split(null)[j])
                             {
-                                k++;
+                                match++;
                                 break;
                             }
                         }
                     }
 
-                    if (k > 1)
+                    if (match > 1)
                     {
                         done = true;
                         print("No hay empate, gana " + nameWinner);
@@ -388,11 +388,11 @@ public class GameManagerPuzzle : MonoBehaviour
                 else countdown -= Time.deltaTime;
                 Cursor.lockState = CursorLockMode.Locked;
                 // Formats minutes and seconds, e.g. 125.7 becomes "02:05".
-                string get = countdown > 0 ? ((int)countdown / 60).ToString("00") + ":" + ((int)countdown % 60).ToString("00") : "00:00";
-                if (timerLeftP1 != null) timerLeftP1.text = get;
-                if (timerLeftP2 != null) timerLeftP2.text = get;
-                if (timerLeftP3 != null) timerLeftP3.text = get;
-                if (timerLeftP4 != null) timerLeftP4.text = get;
+                string countdownText = countdown > 0 ? ((int)countdown / 60).ToString("00") + ":" + ((int)countdown % 60).ToString("00") : "00:00";
+                if (timerLeftP1 != null) timerLeftP1.text = countdownText;
+                if (timerLeftP2 != null) timerLeftP2.text = countdownText;
+                if (timerLeftP3 != null) timerLeftP3.text = countdownText;
+                if (timerLeftP4 != null) timerLeftP4.text = countdownText;
             }
         }
     }
@@ -428,27 +428,27 @@ public class GameManagerPuzzle : MonoBehaviour
         }
         else
         {
-            string[] reference = PlayerPrefs.GetString("Sudden Death").Split(null);
+            string[] tags = PlayerPrefs.GetString("Sudden Death").Split(null);
 
             // In sudden death only the listed tags are ranked, in the order they are stored.
-            for (int i = 0; i < reference.Length; i++)
+            for (int i = 0; i < tags.Length; i++)
             {
-                if (reference[i] == "P1")
+                if (tags[i] == "P1")
                 {
                     positions[max] = controlP1.count;
                     players[max++] = "P1";
                 }
-                if (reference[i] == "P2")
+                if (tags[i] == "P2")
                 {
                     positions[max] = controlP2.count;
                     players[max++] = "P2";
                 }
-                if (reference[i] == "P3")
+                if (tags[i] == "P3")
                 {
                     positions[max] = controlP3.count;
                     players[max++] = "P3";
                 }
-                if (reference[i] == "P4")
+                if (tags[i] == "P4")
                 {
                     positions[max] = controlP4.count;
                     players[max++] = "P4";
@@ -462,23 +462,23 @@ public class GameManagerPuzzle : MonoBehaviour
             for (int j = 0; j < positions.Length; j++)
                 if (positions[i] > positions[j])
                 {
-                    int get = positions[i];
+                    int temp = positions[i];
                     positions[i] = positions[j];
-                    positions[j] = get;
-                    string getString = players[i];
+                    positions[j] = temp;
+                    string holder = players[i];
                     players[i] = players[j];
-                    players[j] = getString;
+                    players[j] = holder;
                 }
 
         for (int i = 0; i < positions.Length; i++)
         {
             // Rank labels start at 1, so index 0 is "Posición 1".
-            string getString = "Posición " + (i + 1);
+            string occupied = "Posición " + (i + 1);
 
-            if (players[i] == "P1") scoreboardP1.text = getString;
-            else if (players[i] == "P2" && scoreboardP2 != null) scoreboardP2.text = getString;
-            else if (players[i] == "P3" && scoreboardP3 != null) scoreboardP3.text = getString;
-            else if (players[i] == "P4" && scoreboardP4 != null) scoreboardP4.text = getString;
+            if (players[i] == "P1") scoreboardP1.text = occupied;
+            else if (players[i] == "P2" && scoreboardP2 != null) scoreboardP2.text = occupied;
+            else if (players[i] == "P3" && scoreboardP3 != null) scoreboardP3.text = occupied;
+            else if (players[i] == "P4" && scoreboardP4 != null) scoreboardP4.text = occupied;
         }
     }
 
@@ -494,14 +494,14 @@ public class GameManagerPuzzle : MonoBehaviour
             case "Boss Fight":
                 // "Outcome Generated" is split on whitespace; any "|" token marks a team layout,
                 // otherwise it is read as a boss layout.
-                string[] get = PlayerPrefs.GetString("Outcome Generated").Split(null);
+                string[] tags = PlayerPrefs.GetString("Outcome Generated").Split(null);
                 string stringResult = "";
-                int t = 0;
-                bool one = false;
+                int counter = 0;
+                bool found = false;
 
-                for (int i = 0; i < get.Length; i++)
+                for (int i = 0; i < tags.Length; i++)
                 {
-                    if (get[i].Contains("|"))
+                    if (tags[i].Contains("|"))
                     {
                         stringResult = "Duos Duel";
                         break;
@@ -513,18 +513,18 @@ public class GameManagerPuzzle : MonoBehaviour
                 {
                     stringResult = "";
 
-                    for (int i = 0; i < get.Length; i++)
+                    for (int i = 0; i < tags.Length; i++)
                     {
-                        if (get[i] == "P1" || get[i] == "P2" || get[i] == "P3" || get[i] == "P4")
+                        if (tags[i] == "P1" || tags[i] == "P2" || tags[i] == "P3" || tags[i] == "P4")
                         {
                             // Tags are read two at a time as a team; from the third tag the text
                             // restarts, and it stops after a full pair that holds the winner.
-                            t++;
+                            counter++;
 
-                            if (get[i] == nameWinner) one = true;
-                            if (t == 3) stringResult = "";
-                            stringResult += get[i] + " | ";
-                            if (t % 2 == 0 && one)
+                            if (tags[i] == nameWinner) found = true;
+                            if (counter == 3) stringResult = "";
+                            stringResult += tags[i] + " | ";
+                            if (counter % 2 == 0 && found)
                                 break;
                         }
                     }
@@ -535,18 +535,18 @@ public class GameManagerPuzzle : MonoBehaviour
                 {
                     stringResult = "";
 
-                    for (int i = 0; i < get.Length; i++)
+                    for (int i = 0; i < tags.Length; i++)
                     {
-                        if (get[i] == "P1" || get[i] == "P2" || get[i] == "P3" || get[i] == "P4")
+                        if (tags[i] == "P1" || tags[i] == "P2" || tags[i] == "P3" || tags[i] == "P4")
                         {
                             // The boss is the tag that matches the winner; otherwise the text
                             // names the last tag seen as the defeated boss.
-                            if (get[i] == nameWinner)
+                            if (tags[i] == nameWinner)
                             {
-                                stringResult = "¡Wow! " + get[i] + " les ganó a todos.\nEl jefe gana.";
+                                stringResult = "¡Wow! " + tags[i] + " les ganó a todos.\nEl jefe gana.";
                                 break;
                             }
-                            stringResult = "¡Felicidades! Han derrotado a " + get[i] + "\nEl equipo gana.";
+                            stringResult = "¡Felicidades! Han derrotado a " + tags[i] + "\nEl equipo gana.";
                         }
                     }
 
