@@ -10,19 +10,19 @@ public class AssignCharacter : MonoBehaviour
     [Header("Player To Apply")]
     [Range(1, 4)]
     [SerializeField] public int playerID;
-    private string getString;
+    private string characterKey;
 
     void Start()
     {
         GameObject character = null;
         // Reads the character name saved for this seat, e.g. key "Character P2" for playerID 2; no
         // match leaves character null.
-        getString = "Character P" + playerID;
-        string newCharacter = PlayerPrefs.GetString(getString);
+        characterKey = "Character P" + playerID;
+        string newCharacter = PlayerPrefs.GetString(characterKey);
 
-        foreach (SOCharacter characterV in characters)
-            if (characterV.characterName == newCharacter)
-                character = Instantiate(characterV.characterModel, headPosition.transform);
+        foreach (SOCharacter soCharacter in characters)
+            if (soCharacter.characterName == newCharacter)
+                character = Instantiate(soCharacter.characterModel, headPosition.transform);
 
         // Reparents to the head so the model follows it; a missing name only logs a warning.
         if (character != null) character.transform.SetParent(headPosition.transform); // definir como child de la cabeza

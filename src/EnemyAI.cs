@@ -10,9 +10,9 @@ public class EnemyAI : MonoBehaviour
     private ShowdownController p1, p2, p3, p4;
     private NavMeshAgent agent;
     private GameManagerShowdown manager;
-    private string placement = "p1";
+    private string target = "p1";
     private float timer;
-    private Vector3 destine;
+    private Vector3 destination;
 
     private void Start()
     {
@@ -29,7 +29,7 @@ public class EnemyAI : MonoBehaviour
             if (i == 3) p4 = manager.allPlayers[i].GetComponent<ShowdownController>();
         }
 
-        placement = RandomizePlayer();
+        target = RandomizePlayer();
     }
 
     private void Update()
@@ -43,30 +43,30 @@ public class EnemyAI : MonoBehaviour
             // the previous target is kept.
             if (timer > 15)
             {
-                placement = RandomizePlayer();
+                target = RandomizePlayer();
                 timer = 0;
             }
 
             // The target is looked up by index in allPlayers, so each tag must match a slot that
             // exists.
-            switch (placement)
+            switch (target)
             {
                 case "p1":
-                    destine = manager.allPlayers[0].transform.position;
+                    destination = manager.allPlayers[0].transform.position;
                     break;
                 case "p2":
-                    destine = manager.allPlayers[1].transform.position;
+                    destination = manager.allPlayers[1].transform.position;
                     break;
                 case "p3":
-                    destine = manager.allPlayers[2].transform.position;
+                    destination = manager.allPlayers[2].transform.position;
                     break;
                 case "p4":
-                    destine = manager.allPlayers[3].transform.position;
+                    destination = manager.allPlayers[3].transform.position;
                     break;
             }
             if (manager.remain > 0)
             {
-                MoveToLocation(destine);
+                MoveToLocation(destination);
             }
         }
         else
@@ -90,7 +90,7 @@ public class EnemyAI : MonoBehaviour
 
     private string RandomizePlayer()
     {
-        string placement = this.placement;
+        string target = this.target;
         // Random.Range with floats is inclusive at 4, so r can be 4 on rare rolls; that value
         // matches no case and keeps the current target.
         int r = (int)Random.Range(0f, 4f);
@@ -100,33 +100,33 @@ public class EnemyAI : MonoBehaviour
             case 0:
                 if (p1 != null && p1.count > 0)
                 {
-                    destine = p1.gameObject.transform.position;
-                    placement = "p1";
+                    destination = p1.gameObject.transform.position;
+                    target = "p1";
                 }
                 break;
             case 1:
                 if (p2 != null && p2.count > 0)
                 {
-                    destine = p2.gameObject.transform.position;
-                    placement = "p2";
+                    destination = p2.gameObject.transform.position;
+                    target = "p2";
                 }
                 break;
             case 2:
                 if (p3 != null && p3.count > 0)
                 {
-                    destine = p3.gameObject.transform.position;
-                    placement = "p3";
+                    destination = p3.gameObject.transform.position;
+                    target = "p3";
                 }
                 break;
             case 3:
                 if (p4 != null && p4.count > 0)
                 {
-                    destine = p4.gameObject.transform.position;
-                    placement = "p4";
+                    destination = p4.gameObject.transform.position;
+                    target = "p4";
                 }
                 break;
         }
 
-        return placement;
+        return target;
     }
 }

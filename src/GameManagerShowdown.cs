@@ -298,23 +298,23 @@ public class GameManagerShowdown : MonoBehaviour
 
         for (int i = 0; i < positions.Length; i++)
         {
-            string ocuppied = "Posición: " + num++;
+            string occupied = "Posición: " + num++;
 
             if (players[i] == "P1")
             {
-                placementP1.text = ocuppied;
+                placementP1.text = occupied;
             }
             else if (players[i] == "P2" && placementP2 != null)
             {
-                placementP2.text = ocuppied;
+                placementP2.text = occupied;
             }
             else if (players[i] == "P3" && placementP3 != null)
             {
-                placementP3.text = ocuppied;
+                placementP3.text = occupied;
             }
             else if (players[i] == "P4" && placementP4 != null)
             {
-                placementP4.text = ocuppied;
+                placementP4.text = occupied;
             }
         }
     }

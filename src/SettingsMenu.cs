@@ -14,7 +14,7 @@ public class SettingsMenu : MonoBehaviour
     {
         // Keeping only width and height makes modes that differ only in refresh rate compare
         // equal, so Distinct leaves one entry per size.
-        resolutions = Screen.resolutions.Select(resolutions => new Resolution { width = resolutions.width, height = resolutions.height }).Distinct().ToArray();
+        resolutions = Screen.resolutions.Select(resolution => new Resolution { width = resolution.width, height = resolution.height }).Distinct().ToArray();
         resolutionDropdown.ClearOptions();
 
         var options = new System.Collections.Generic.List<string>();
@@ -71,10 +71,10 @@ public class SettingsMenu : MonoBehaviour
     }
 
 
-    public void SetQuality(int qualityIntex)
+    public void SetQuality(int qualityIndex)
     {
-        PlayerPrefs.SetInt("Quality Index", qualityIntex);
-        QualitySettings.SetQualityLevel(qualityIntex);
+        PlayerPrefs.SetInt("Quality Index", qualityIndex);
+        QualitySettings.SetQualityLevel(qualityIndex);
     }
 
     public void SetFullscreen(bool isFullscreen)
