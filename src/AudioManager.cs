@@ -84,13 +84,12 @@ public class AudioManager : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("8D Effect") == 1)
             {
-                // The int cast truncates toward zero, so turning happens only once pan reaches
-                // exactly -1 or 1, which Unity clamps panStereo to.
-                if ((int)songTheme.source.panStereo <= -1)
+                // Turning happens only once pan reaches -1 or 1, which Unity clamps panStereo to.
+                if (songTheme.source.panStereo <= -1)
                 {
                     direction = 1;
                 }
-                else if ((int)songTheme.source.panStereo >= 1)
+                else if (songTheme.source.panStereo >= 1)
                 {
                     direction = -1;
                 }
@@ -109,11 +108,11 @@ public class AudioManager : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("8D Effect") == 1)
             {
-                if ((int)songNormal.source.panStereo <= -1)
+                if (songNormal.source.panStereo <= -1)
                 {
                     direction = 1;
                 }
-                else if ((int)songNormal.source.panStereo >= 1)
+                else if (songNormal.source.panStereo >= 1)
                 {
                     direction = -1;
                 }
@@ -129,11 +128,11 @@ public class AudioManager : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("8D Effect") == 1)
             {
-                if ((int)songSuddenD.source.panStereo <= -1)
+                if (songSuddenD.source.panStereo <= -1)
                 {
                     direction = 1;
                 }
-                else if ((int)songSuddenD.source.panStereo >= 1)
+                else if (songSuddenD.source.panStereo >= 1)
                 {
                     direction = -1;
                 }

@@ -55,7 +55,6 @@ public class CharacterMovement : MonoBehaviour
     {
         // Physics is switched on again on each moving frame.
         GetComponent<Rigidbody>().isKinematic = false;
-        float y = transform.position.y;
 
         x = Input.GetAxis(AxisHorizontal);
         z = Input.GetAxis(AxisVertical);

@@ -67,8 +67,7 @@ public class StartUI : MonoBehaviour
                 // every frame.
                 if (((int)sceneAway) < 2)
                 {
-                    Color hold = new Color(txtPress.color.r - Time.deltaTime / 2, txtPress.color.g - Time.deltaTime / 2, txtPress.color.b - Time.deltaTime / 2);
-                    txtPress.color = hold;
+                    txtPress.color = new Color(txtPress.color.r - Time.deltaTime / 2, txtPress.color.g - Time.deltaTime / 2, txtPress.color.b - Time.deltaTime / 2);
                     original = new Color(original.r - Time.deltaTime / 2, original.g - Time.deltaTime / 2, original.b - Time.deltaTime / 2, 1);
                     GetComponent<Image>().color = original;
                 }
